@@ -1,0 +1,6 @@
+using System;
+
+namespace Elnenor.QuickCut.Services {
+    public class WTFException : Exception  {
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+
+#pragma warning disable 1591
+
+namespace Elnenor.QuickCut.Properties {
+	[Flags]
+	public enum ImplicitUseKindFlags {
+#pragma warning disable 1591
+		Default                                      = Access | Assign | InstantiatedWithFixedConstructorSignature,
+		Access                                       = 1,
+		Assign                                       = 2,
+		InstantiatedWithFixedConstructorSignature    = 4,
+		/// <summary>
+		/// Indicates that symbol is instantiated implicitly (e.g. IoC developers).
+		/// Should be used with either <see cref="InstantiatedNoFixedConstructorSignature"/>
+		/// or <see cref="InstantiatedWithFixedConstructorSignature"/>.
+		/// </summary>
+		InstantiatedNoFixedConstructorSignature      = 8,
+#pragma warning restore 1591
+	}
+
+	/// <summary>
+	/// Specifies what is considered to be used implicitly.
+	/// </summary>
+	[Flags]
+	public enum ImplicitUseTargetFlags {
+#pragma warning disable 1591
+		Default                                      = Itself,
+		Itself                                       = 1,
+		Members                                      = 2,
+		WithMembers                                  = Itself | Members,
+#pragma warning restore 1591
+	}
+
+} // end of root namespace
+
+#pragma warning restore 1591

@@ -1,0 +1,10 @@
+using Elnenor.QuickCut.Models;
+
+namespace Elnenor.QuickCut.Core
+{
+    public interface IProjectFilePersister
+    {
+        ProjectFileModel Load(string fileName);
+        void Save(ProjectFileModel projectFileModel,string fileName);
+    }
+}

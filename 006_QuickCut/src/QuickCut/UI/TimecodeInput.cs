@@ -1,0 +1,16 @@
+using System.Windows.Forms;
+using Elnenor.QuickCut.Core;
+
+namespace Elnenor.QuickCut.UI
+{
+    public delegate void TimeCodeChangeHandler(TimecodeInput sender, TimeCode time);
+
+    public enum MouseState
+    {
+        Down,
+        Up,
+        Enter,
+        Move,
+        Leave
+    }
+}

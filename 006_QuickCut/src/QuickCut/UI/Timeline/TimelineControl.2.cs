@@ -1,0 +1,10 @@
+using System.Windows.Forms;
+
+namespace Elnenor.QuickCut.UI.Timeline
+{
+    public enum RegionMarkingState
+    {
+        None,
+        MarkingOut
+    }
+}

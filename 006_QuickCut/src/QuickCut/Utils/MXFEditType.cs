@@ -1,0 +1,13 @@
+using System;
+
+namespace Elnenor.QuickCut.Core
+{
+    [Serializable]
+    public enum MXFEditType
+    {
+        None,
+        Generic,
+        IMX,
+        XDCAMHD
+    }
+}
