@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using log4net;
 using Elnenor.QuickCut.Core;
 using Elnenor.QuickCut.Models;
-using Elnenor.QuickCut.UI.Properties;
+using Elnenor.QuickCut.Properties;
 using Elnenor.QuickCut.UI.Timeline;
 using Elnenor.QuickCut.UI.ViewModels;
 using Elnenor.QuickCut.Utils;

@@ -39,6 +39,10 @@ namespace Elnenor.QuickCut.Core
     [MetadataAttribute]
     public class VideoJoinerAttribute : ExportAttribute
     {
+        public VideoJoinerAttribute() : base(typeof(IVideoJoiner))
+        {
+        }
+
         public string[] AllowedExtensions { get; set; }
 
         public string ProjectFormat { get; set; }

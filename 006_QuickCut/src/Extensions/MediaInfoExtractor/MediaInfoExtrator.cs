@@ -78,7 +78,7 @@ namespace Elnenor.QuickCut.Utils
 
 					if (file.StartsWith("  index_file="))
 					{
-						file = file.Remove(0, 7).Replace("file://", "").Replace("%20", " ").Replace('/', '\\').Trim();
+						file = file.Remove(0, "  index_file=".Length).Replace("file://", "").Replace("%20", " ").Replace('/', '\\').Trim();
 
 						sourceFiles.Add(file);
 					}

@@ -27,5 +27,10 @@ namespace Elnenor.QuickCut.Core
         Finished,
         Errorred,
         Cancelled,
+        Joining,
+        Video,
+        Progress,
+        Cancelling,
+        Parsing,
     }
 }

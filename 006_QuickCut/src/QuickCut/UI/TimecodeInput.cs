@@ -4,13 +4,4 @@ using Elnenor.QuickCut.Core;
 namespace Elnenor.QuickCut.UI
 {
     public delegate void TimeCodeChangeHandler(TimecodeInput sender, TimeCode time);
-
-    public enum MouseState
-    {
-        Down,
-        Up,
-        Enter,
-        Move,
-        Leave
-    }
 }

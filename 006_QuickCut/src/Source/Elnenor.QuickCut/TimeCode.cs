@@ -78,7 +78,7 @@ namespace Elnenor.QuickCut.Core
             calc.FrameRate = frameRate;
             calc.IsDropFrame = isDropFrame;
             TimeCode tcode = new TimeCode();
-            calc.CalculateTimeParts(seconds, out tcode.Hour, out tcode.Minute, out tcode.Second, out tcode.Frame);
+            calc.CalculateTimeParts(seconds, ref tcode.Hour, ref tcode.Minute, ref tcode.Second, ref tcode.Frame);
             return tcode;
         }
 
