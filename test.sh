@@ -10,13 +10,14 @@ if [ -n "$missing" ]; then
     DEBIAN_FRONTEND=noninteractive apt-get install -y -q $missing
 fi
 
-dotnet build tests/QuickCut.Tests.csproj -nologo -v q -clp:ErrorsOnly
+dotnet build QuickCut.slnx -nologo -v q -clp:ErrorsOnly
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 
 # The program reads its profiles by Windows relative paths from its own folder.
 cd build
 export MONO_IOMAP=all
 export HOME="$(mktemp -d)"
+unset XDG_CONFIG_HOME XDG_DATA_HOME
 set +e
 xvfb-run -a mono "$runner" QuickCut.Tests.dll -noshadow -parallel none 2>&1 | tee "$HOME/xunit.log"
 set -e
