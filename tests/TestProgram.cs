@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
+using System.IO.Compression;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Elnenor.QuickCut.Core;
 using Elnenor.QuickCut.UI;
+using Elnenor.QuickCut.UI.ViewModels;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -14,6 +17,10 @@ namespace Elnenor.QuickCut.Tests
     /// <summary>
     /// The program as it starts: FrmMain composed by MEF from its own assembly and the Elnenor*.dll
     /// plug-ins beside it, with a folder of its own for the files a test makes.
+    /// Tests start behind the licence check: the dongle checks are stopped and the window shows its
+    /// content. The playlist's refusal handler and FrmMain's end-of-join handler show modal message
+    /// boxes: they are detached, and the results the project reports at the end of a join are
+    /// collected here instead.
     /// </summary>
     internal sealed class TestProgram : IDisposable
     {
@@ -21,11 +28,19 @@ namespace Elnenor.QuickCut.Tests
         {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             Form = new FrmMain();
-            Container = (CompositionContainer)typeof(FrmMain)
-                .GetField("container", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(Form);
+            Container = (CompositionContainer)typeof(FrmMain).GetField("container", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
             Folder = Path.Combine(Path.GetTempPath(), "quickcut-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
+
+            Form.m_licenseController.Dispose();
+            typeof(FrmMain).GetMethod("m_licenseController_LicenseValid", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, new object[] { null, EventArgs.Empty });
+
+            Get<IFileListViewModel>().FileValidationFailed -= (EventHandler<FileValidationFailedEventArgs>)Delegate.CreateDelegate(
+                typeof(EventHandler<FileValidationFailedEventArgs>), Get<CtrlFileList>(), "OnFileValidationFailed");
+            JoinResults = new List<JoinResult>();
+            Project.JoinProcessEnded -= (EventHandler<JoinProcessEndedEventArgs>)Delegate.CreateDelegate(
+                typeof(EventHandler<JoinProcessEndedEventArgs>), Form, "ProjectBeingEdited_JoinProcessEnded");
+            Project.JoinProcessEnded += (s, e) => JoinResults.Add(e.Result);
         }
 
         public FrmMain Form { get; private set; }
@@ -33,6 +48,8 @@ namespace Elnenor.QuickCut.Tests
         public CompositionContainer Container { get; private set; }
 
         public string Folder { get; private set; }
+
+        public List<JoinResult> JoinResults { get; private set; }
 
         public IProjectScope Project
         {
@@ -44,12 +61,25 @@ namespace Elnenor.QuickCut.Tests
             return Container.GetExportedValue<T>();
         }
 
-        /// <summary>Copies a file of tests/data into the test's folder, under another name if given.</summary>
+        /// <summary>Unpacks a file of tests/data (name.gz) into the test's folder, under another name if given.</summary>
         public string Media(string name, string copyName = null)
         {
             var target = Path.Combine(Folder, copyName ?? name);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata", name), target);
+            using (var packed = new GZipStream(File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", name + ".gz")), CompressionMode.Decompress))
+            using (var unpacked = File.Create(target))
+            {
+                packed.CopyTo(unpacked);
+            }
             return target;
+        }
+
+        /// <summary>Starts a join on the project scope and gives the result it reports at its end.</summary>
+        public JoinResult Join(Func<IProjectScope, bool> join)
+        {
+            var count = JoinResults.Count;
+            Xunit.Assert.True(join(Project));
+            Xunit.Assert.True(Pump(() => JoinResults.Count > count));
+            return JoinResults[count];
         }
 
         /// <summary>Runs the message loop until the condition holds; false when it times out.</summary>
@@ -68,11 +98,13 @@ namespace Elnenor.QuickCut.Tests
             return true;
         }
 
+        /// <summary>
+        /// Closes the window; the container is left to the collector, as its licence controller,
+        /// stopped already, can't be stopped twice.
+        /// </summary>
         public void Dispose()
         {
-            Form.m_licenseController.Dispose();
             Form.Dispose();
-            Container.Dispose();
             Directory.Delete(Folder, true);
         }
     }
