@@ -57,34 +57,34 @@ namespace Elnenor.QuickCut.UI
             
             // Project settings viewmodel data and property bindings
             this.cbFormat.DataSource = this.viewModel.ProjectFormats;
-            this.cbFormat.DataBindings.Add("SelectedItem", this.viewModel, "Format");
+            this.cbFormat.DataBindings.Add("SelectedItem", this.viewModel, "ProjectFormat");
 
             this.nudWidth.DataBindings.Add("Value", viewModel, "Width", false, DataSourceUpdateMode.OnPropertyChanged);
             this.nudHeight.DataBindings.Add("Value", viewModel, "Height", false, DataSourceUpdateMode.OnPropertyChanged);
             
             this.cbFramerate.DataSource = this.viewModel.DefaultFramerates;
-            this.cbFramerate.DataBindings.Add("SelectedItem", viewModel, "DefaultFramerate");
+            this.cbFramerate.DataBindings.Add("SelectedItem", viewModel, "Framerate");
             
             this.cbBitrate.DataSource = this.viewModel.DefaultBitrates;
-            this.cbBitrate.DataBindings.Add("SelectedItem", viewModel, "DefaultBitrate");
+            this.cbBitrate.DataBindings.Add("SelectedItem", viewModel, "AudioBitrate");
             
-            this.chkDropFrame.DataBindings.Add("Checked", viewModel, "IsDropFrame");
-            this.chkAutomaticPAL.DataBindings.Add("Checked", viewModel, "AutomaticPAL", false, DataSourceUpdateMode.OnPropertyChanged);
+            this.chkDropFrame.DataBindings.Add("Checked", viewModel, "IsDropframe");
+            this.chkAutomaticPAL.DataBindings.Add("Checked", viewModel, "FirstFileDeterminesFormat", false, DataSourceUpdateMode.OnPropertyChanged);
 
-            this.gbCustomVideoMode.DataBindings.Add(new Elnenor.QuickCut.UI.Binding.InverseBooleanBinding("Enabled", viewModel, "AutomaticPAL"));
-            this.gbCompression.DataBindings.Add(new Elnenor.QuickCut.UI.Binding.InverseBooleanBinding("Enabled", viewModel, "AutomaticPAL"));
-            this.gbProjectSettings.DataBindings.Add(new Elnenor.QuickCut.UI.Binding.InverseBooleanBinding("Enabled", viewModel, "AutomaticPAL"));
+            this.gbCustomVideoMode.DataBindings.Add(new Elnenor.QuickCut.UI.Binding.InverseBooleanBinding("Enabled", viewModel, "FirstFileDeterminesFormat"));
+            this.gbCompression.DataBindings.Add(new Elnenor.QuickCut.UI.Binding.InverseBooleanBinding("Enabled", viewModel, "FirstFileDeterminesFormat"));
+            this.gbProjectSettings.DataBindings.Add(new Elnenor.QuickCut.UI.Binding.InverseBooleanBinding("Enabled", viewModel, "FirstFileDeterminesFormat"));
 
             this.nudGopSize.DataBindings.Add("Value", viewModel, "GOPSize");
 
             // View bindings to viewmodel
-            this.cbFormat.DataBindings.Add("Enabled", this.viewModel, "IsSelected");
-            this.nudWidth.DataBindings.Add("Enabled", viewModel, "IsSelected", false, DataSourceUpdateMode.OnPropertyChanged);
-            this.nudHeight.DataBindings.Add("Enabled", viewModel, "IsSelected", false, DataSourceUpdateMode.OnPropertyChanged);
-            this.cbBitrate.DataBindings.Add("Enabled", viewModel, "IsSelected");
-            this.btnPredefined.DataBindings.Add("Enabled", viewModel, "IsSelected");
-            this.nudGopSize.DataBindings.Add("Enabled", viewModel, "IsSelected");
-            this.cbFramerate.DataBindings.Add("Enabled", viewModel, "IsSelected");
+            this.cbFormat.DataBindings.Add("Enabled", this.viewModel, "CanEdit");
+            this.nudWidth.DataBindings.Add("Enabled", viewModel, "CanEdit", false, DataSourceUpdateMode.OnPropertyChanged);
+            this.nudHeight.DataBindings.Add("Enabled", viewModel, "CanEdit", false, DataSourceUpdateMode.OnPropertyChanged);
+            this.cbBitrate.DataBindings.Add("Enabled", viewModel, "CanEdit");
+            this.btnPredefined.DataBindings.Add("Enabled", viewModel, "CanEdit");
+            this.nudGopSize.DataBindings.Add("Enabled", viewModel, "CanEdit");
+            this.cbFramerate.DataBindings.Add("Enabled", viewModel, "CanEdit");
 
             this.bInitialize = false;
 
