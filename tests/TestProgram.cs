@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using Elnenor.QuickCut.Core;
 using Elnenor.QuickCut.UI;
 using Elnenor.QuickCut.UI.ViewModels;
+using Elnenor.QuickCut.Utils;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -32,7 +33,12 @@ namespace Elnenor.QuickCut.Tests
             Folder = Path.Combine(Path.GetTempPath(), "quickcut-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
 
-            Form.m_licenseController.Dispose();
+            // The first dongle check runs at once on a timer thread and may put the licence label on the
+            // window: let it finish, stop the checks, then show the window's content.
+            var licence = (LicenseController)Form.m_licenseController;
+            Pump(() => licence.WasInvalid);
+            Pump(() => Form.Controls.ContainsKey("lblInvalidLicense"), 1000);
+            licence.Dispose();
             typeof(FrmMain).GetMethod("m_licenseController_LicenseValid", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, new object[] { null, EventArgs.Empty });
 
             Get<IFileListViewModel>().FileValidationFailed -= (EventHandler<FileValidationFailedEventArgs>)Delegate.CreateDelegate(
