@@ -11,7 +11,8 @@ if [ -n "$missing" ]; then
 fi
 
 dotnet build QuickCut.slnx -nologo -v q -clp:ErrorsOnly
-runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+packages=$(dotnet nuget locals global-packages --list | sed "s/^global-packages: //")
+runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 
 # The program reads its profiles by Windows relative paths from its own folder.
 cd build
