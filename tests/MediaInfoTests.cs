@@ -26,7 +26,7 @@ namespace Elnenor.QuickCut.Tests
                 Assert.True(project.AddFile(mpg));
                 var p = project.ProjectProperties;
                 Assert.Equal("MPEG 320x240 25 False", string.Format("{0} {1}x{2} {3} {4}", p.ProjectFormat, p.Width, p.Height, p.Framerate, p.FirstFileDeterminesFormat));
-                Assert.Equal("Formato: MPEG   Largura: 320   Altura: 240", ProjectFileTests.StatusText(program.Form));
+                Assert.Equal("Formato: MPEG   Largura: 320   Altura: 240", program.Status);
                 Assert.Equal(mpg, project.ActiveItem.Source);
 
                 var mp4 = program.Media("clip.mp4");
@@ -48,7 +48,7 @@ namespace Elnenor.QuickCut.Tests
                 Assert.True(project.AddFile(program.Media("clip.mxf")));
                 var p = project.ProjectProperties;
                 Assert.Equal("MXF 320x240 25", string.Format("{0} {1}x{2} {3}", p.ProjectFormat, p.Width, p.Height, p.Framerate));
-                Assert.Equal("Formato: MXF   Largura: 320   Altura: 240", ProjectFileTests.StatusText(program.Form));
+                Assert.Equal("Formato: MXF   Largura: 320   Altura: 240", program.Status);
             }
         }
 

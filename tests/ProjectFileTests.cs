@@ -39,7 +39,7 @@ namespace Elnenor.QuickCut.Tests
                     Assert.Equal("MPEG 320x240 25 True 192 2 False", Describe(loaded).First());
                     Assert.Same(loaded.Files[0], loaded.ActiveItem);
                     Assert.False(loaded.IsModified);
-                    Assert.Equal("Formato: MPEG   Largura: 320   Altura: 240", StatusText(second.Form));
+                    Assert.Equal("Formato: MPEG   Largura: 320   Altura: 240", second.Status);
                 }
             }
         }
@@ -95,7 +95,7 @@ namespace Elnenor.QuickCut.Tests
                     Assert.Equal(before, Describe(project));
                     Assert.Same(active, project.ActiveItem);
                     Assert.True(project.IsModified);
-                    Assert.Equal("Formato: MPEG   Largura: 320   Altura: 240", StatusText(program.Form));
+                    Assert.Equal("Formato: MPEG   Largura: 320   Altura: 240", program.Status);
                     Assert.DoesNotContain(fileName, program.Get<IRecentProjectsController>().GetRecents(100));
                 }
             }
@@ -117,11 +117,6 @@ namespace Elnenor.QuickCut.Tests
                 .Invoke(form, new object[] { form, EventArgs.Empty });
             return (ToolStripMenuItem)typeof(FrmMain).GetField("mruToolStripMenuItem", BindingFlags.NonPublic | BindingFlags.Instance)
                 .GetValue(form);
-        }
-
-        internal static string StatusText(Form form)
-        {
-            return form.Controls.Find("statusStrip", true).OfType<StatusStrip>().Single().Items["labelProjectType"].Text;
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Elnenor.QuickCut.Tests
                 Use<Button>(form, "btnOK").PerformClick();
 
                 Assert.Equal(DialogResult.OK, form.DialogResult);
-                Assert.Equal("Formato: MPEG   Largura: 720   Altura: 576", Status(program));
+                Assert.Equal("Formato: MPEG   Largura: 720   Altura: 576", program.Status);
                 Assert.Empty(program.Project.Files);
                 Assert.Equal(25, program.Project.ProjectProperties.Framerate);
             }
@@ -37,7 +37,7 @@ namespace Elnenor.QuickCut.Tests
             using (var program = new TestProgram())
             {
                 Assert.True(program.Project.AddFile(program.Media("clip.mpg")));
-                var status = Status(program);
+                var status = program.Status;
                 Assert.Equal("Formato: MPEG   Largura: 320   Altura: 240", status);
 
                 // only the timecode and the automatic choice stay open; drop frame is closed at 25 fps
@@ -51,7 +51,7 @@ namespace Elnenor.QuickCut.Tests
                 Assert.False(Control<CheckBox>(form, "chkDropFrame").Enabled);
                 Use<Button>(form, "btnOK").PerformClick();
                 Assert.Single(program.Project.Files);
-                Assert.Equal(status, Status(program));
+                Assert.Equal(status, program.Status);
 
                 // Cancel leaves the project alone
                 form = Open(program, true);
@@ -60,7 +60,7 @@ namespace Elnenor.QuickCut.Tests
                 Use<Button>(form, "btnCancel").PerformClick();
                 Assert.Equal(DialogResult.Cancel, form.DialogResult);
                 Assert.Single(program.Project.Files);
-                Assert.Equal(status, Status(program));
+                Assert.Equal(status, program.Status);
             }
         }
 
@@ -112,11 +112,6 @@ namespace Elnenor.QuickCut.Tests
             var control = Control<T>(form, name);
             Assert.True(control.Focus(), name + " can be reached");
             return control;
-        }
-
-        private static string Status(TestProgram program)
-        {
-            return program.Form.Controls.Find("statusStrip", true).OfType<StatusStrip>().Single().Items["labelProjectType"].Text;
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -56,6 +57,12 @@ namespace Elnenor.QuickCut.Tests
         public string Folder { get; private set; }
 
         public List<JoinResult> JoinResults { get; private set; }
+
+        /// <summary>The text of the main window's status line.</summary>
+        public string Status
+        {
+            get { return Form.Controls.Find("statusStrip", true).OfType<StatusStrip>().Single().Items["labelProjectType"].Text; }
+        }
 
         public IProjectScope Project
         {
