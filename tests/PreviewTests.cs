@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Elnenor.QuickCut.Services;
 using Elnenor.QuickCut.UI;
@@ -31,6 +35,42 @@ namespace Elnenor.QuickCut.Tests
                 mouse = typeof(Control).GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance);
                 mouse.Invoke(slider, new object[] { new MouseEventArgs(MouseButtons.Left, 0, -20, 5, 0) });
                 Assert.Equal(0, player.Volume);
+            }
+        }
+
+        [Fact]
+        public void LoadingAFileWithoutAudioAfterOneWithAudioDisposesTheRemovedMeters()
+        {
+            using (var program = new TestProgram())
+            {
+                var errors = new List<Exception>();
+                ThreadExceptionEventHandler handler = (s, e) => errors.Add(e.Exception);
+                Application.ThreadException += handler;
+                try
+                {
+                    program.Form.Show();
+                    var preview = program.Get<CtrlPreview>();
+                    var vumeters = (CtrlVumeters)typeof(CtrlPreview).GetField("ctrlVUMeter", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(preview);
+                    Assert.True(program.Project.AddFile(program.Media("clip.mpg")));
+                    Assert.True(program.Project.AddFile(program.Media("silent.mpg")));
+                    Assert.True(TestProgram.Pump(() => vumeters.Controls.Count == 2));
+                    var meters = vumeters.Controls.OfType<ObmenoVumeter>().ToArray();
+
+                    // the silent file is double-clicked in the playlist; its meters' paint messages follow
+                    var playlist = program.Get<CtrlFileList>();
+                    var list = (ListBox)playlist.Controls.Find("lstFiles", true).Single();
+                    list.SelectedIndex = 1;
+                    typeof(CtrlFileList).GetMethod("OnListDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(playlist, new object[] { list, EventArgs.Empty });
+                    TestProgram.Pump(() => errors.Count > 0, 500);
+
+                    Assert.Empty(errors);
+                    Assert.Empty(vumeters.Controls);
+                    Assert.All(meters, m => Assert.True(m.IsDisposed));
+                }
+                finally
+                {
+                    Application.ThreadException -= handler;
+                }
             }
         }
     }

@@ -167,6 +167,8 @@ namespace Elnenor.QuickCut.UI
 
             if (_StringFormat != null) { _StringFormat.Dispose(); }
             _StringFormat = null;
+
+            base.Dispose();
         }        
     }
 }
