@@ -56,7 +56,7 @@ namespace Elnenor.QuickCut.Tests
                     Assert.True(TestProgram.Pump(() => vumeters.Controls.Count == 2));
                     var meters = vumeters.Controls.OfType<ObmenoVumeter>().ToArray();
 
-                    // the silent file is double-clicked in the playlist; its meters' paint messages follow
+                    // the silent file is double-clicked in the playlist; paint messages for the removed meters follow
                     var playlist = program.Get<CtrlFileList>();
                     var list = (ListBox)playlist.Controls.Find("lstFiles", true).Single();
                     list.SelectedIndex = 1;
