@@ -12,12 +12,12 @@ namespace Elnenor.QuickCut.Tests
 {
     public class FileListTests
     {
-        private static object Call(CtrlFileList control, string method, params object[] args)
+        internal static object Call(CtrlFileList control, string method, params object[] args)
         {
             return typeof(CtrlFileList).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, args);
         }
 
-        private static ListBox List(CtrlFileList control)
+        internal static ListBox List(CtrlFileList control)
         {
             return (ListBox)control.Controls.Find("lstFiles", true).Single();
         }

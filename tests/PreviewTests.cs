@@ -58,9 +58,9 @@ namespace Elnenor.QuickCut.Tests
 
                     // the silent file is double-clicked in the playlist; paint messages for the removed meters follow
                     var playlist = program.Get<CtrlFileList>();
-                    var list = (ListBox)playlist.Controls.Find("lstFiles", true).Single();
+                    var list = FileListTests.List(playlist);
                     list.SelectedIndex = 1;
-                    typeof(CtrlFileList).GetMethod("OnListDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(playlist, new object[] { list, EventArgs.Empty });
+                    FileListTests.Call(playlist, "OnListDoubleClick", list, EventArgs.Empty);
                     TestProgram.Pump(() => errors.Count > 0, 500);
 
                     Assert.Empty(errors);
