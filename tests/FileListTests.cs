@@ -59,8 +59,13 @@ namespace Elnenor.QuickCut.Tests
                 Call(control, "OnUpClick", null, EventArgs.Empty);
                 Assert.Equal("c.mpg", list.SelectedItem.ToString());
 
+                // a.mpg, the first added, is the active item: removing it leaves none active
+                var changes = 0;
+                program.Project.FilesChanged += (s, e) => changes++;
                 Call(control, "RemoveItem", list.Items[0]);
                 Assert.Equal(new[] { "c.mpg", "b.mpg" }, Names(list));
+                Assert.Equal(1, changes);
+                Assert.Null(program.Project.ActiveItem);
                 Assert.Equal(new[] { "c.mpg", "b.mpg" }, program.Project.Files.Select(f => f.ToString()).ToArray());
 
                 // the double-clicked item goes to the preview and is drawn differently from before

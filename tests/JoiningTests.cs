@@ -105,7 +105,7 @@ namespace Elnenor.QuickCut.Tests
         }
 
         [Fact]
-        public void CancelButtonStopsTheJoinWithoutOutput()
+        public void CancelButtonStopsTheJoinWithoutOutputAndTheEndIsReported()
         {
             using (var program = new TestProgram())
             {
@@ -120,7 +120,8 @@ namespace Elnenor.QuickCut.Tests
                 Find<Button>(form, "btnCancel").PerformClick();
 
                 Assert.True(form.IsDisposed);
-                Assert.False(TestProgram.Pump(() => program.JoinResults.Count > 0, 1000));
+                Assert.True(TestProgram.Pump(() => program.JoinResults.Count > 0));
+                Assert.Equal(JoinerState.Cancelled, program.JoinResults[0].State);
                 Assert.False(File.Exists(output));
             }
         }

@@ -60,6 +60,26 @@ namespace Elnenor.QuickCut.Tests
                 var playlist = program.Media("refs.m3u8");
                 var segment = program.Media("refs0.ts");
                 Assert.Equal(new[] { playlist, segment }, program.Get<IMediaInfoExtractor>().GetSourceFiles(playlist));
+
+                // one variant at the path it is listed under, one found beside the master playlist: each once
+                var first = program.Media("refs.m3u8", "a.m3u8");
+                var second = program.Media("refs.m3u8", "b.m3u8");
+                var master = Path.Combine(program.Folder, "master.m3u8");
+                File.WriteAllText(master, "#EXTM3U\n#EXT-X-STREAM-INF:BANDWIDTH=1\n" + first + "\n#EXT-X-STREAM-INF:BANDWIDTH=2\nb.m3u8\n");
+                Assert.Equal(new[] { master, first.Replace('/', '\\'), second }, program.Get<IMediaInfoExtractor>().GetSourceFiles(master));
+            }
+        }
+
+        [Fact]
+        public void DpxAndCineonFilesTheLibraryCannotReadKeepTheirFormat()
+        {
+            using (var program = new TestProgram())
+            {
+                var extractor = program.Get<IMediaInfoExtractor>();
+                var dpx = Path.Combine(program.Folder, "gone.dpx");
+                Assert.Equal("DPX", extractor.GetInfo(dpx).Format);
+                Assert.Equal("DPX", extractor.GetGeneralInfo(dpx).Format);
+                Assert.Equal("Cineon", extractor.GetInfo(Path.Combine(program.Folder, "gone.cin")).Format);
             }
         }
     }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Elnenor.QuickCut.Models;
 using Elnenor.QuickCut.Services;
 using Elnenor.QuickCut.UI;
 using Xunit;
@@ -35,6 +36,28 @@ namespace Elnenor.QuickCut.Tests
                 mouse = typeof(Control).GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance);
                 mouse.Invoke(slider, new object[] { new MouseEventArgs(MouseButtons.Left, 0, -20, 5, 0) });
                 Assert.Equal(0, player.Volume);
+            }
+        }
+
+        [Fact]
+        public void AnAudioOnlyFileLoadsPlaysToItsEndAgainAndStops()
+        {
+            using (var program = new TestProgram())
+            {
+                program.Project.Apply(new ProjectProperties { ProjectFormat = "MOV", FirstFileDeterminesFormat = false });
+                var player = program.Get<IPlayerService>();
+                var loaded = new List<string>();
+                player.VideoLoaded += (s, e) => loaded.Add(player.File);
+                var wav = program.Media("tone.wav");
+
+                Assert.True(program.Project.AddFile(wav));
+                Assert.Equal(new[] { wav }, loaded);
+                player.Play();
+                Assert.True(TestProgram.Pump(() => !player.IsPlaying));
+                player.Play();
+                Assert.True(player.IsPlaying);
+                player.Stop();
+                Assert.False(player.IsPlaying);
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -71,6 +72,54 @@ namespace Elnenor.QuickCut.Tests
                 Assert.Equal(paths.Skip(1), recents.GetRecents(100).Where(paths.Contains));
                 recents.Remove(paths[1]);
                 recents.Remove(paths[2]);
+            }
+        }
+
+        [Fact]
+        public void ACorruptRecentsFileStartsTheProgramWithNoRecents()
+        {
+            var recentsFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Elnenor.QuickCut.Recents.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(recentsFile));
+            File.WriteAllText(recentsFile, "<ArrayOfRecentProject><RecentProject><FilePath>");
+            try
+            {
+                using (var program = new TestProgram())
+                {
+                    Assert.Empty(program.Get<IRecentProjectsController>().GetRecents(100));
+                }
+            }
+            finally
+            {
+                File.Delete(recentsFile);
+            }
+        }
+
+        [Fact]
+        public void CancellingTheSaveAskedForOnCloseKeepsTheWindowAndItsChanges()
+        {
+            using (var program = new TestProgram())
+            {
+                Assert.True(program.Project.AddFile(program.Media("clip.mpg")));
+                program.Form.Show();
+                // "save the changes?" is answered Yes, then the save dialog is cancelled
+                var answers = new Queue<DialogResult>(new[] { DialogResult.Yes, DialogResult.Cancel });
+                using (var timer = new Timer { Interval = 200 })
+                {
+                    timer.Tick += (s, e) =>
+                    {
+                        var dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                        if (dialog != null && answers.Count > 0)
+                        {
+                            dialog.DialogResult = answers.Dequeue();
+                        }
+                    };
+                    timer.Start();
+                    program.Form.Close();
+                }
+
+                Assert.Empty(answers);
+                Assert.True(program.Form.Visible);
+                Assert.True(program.Project.IsModified);
             }
         }
 

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Elnenor.QuickCut.Models;
 using Elnenor.QuickCut.UI;
 using Xunit;
 
@@ -90,6 +91,23 @@ namespace Elnenor.QuickCut.Tests
                 Assert.False(program.Project.ProjectProperties.Dropframe);
                 Assert.Equal(29.97, program.Project.ProjectProperties.Framerate);
             }
+        }
+
+        [Fact]
+        public void AClonesRateAndDropFrameChangeOnlyTheClone()
+        {
+            var original = new ProjectProperties { Framerate = 29.97, Dropframe = true };
+            var notified = 0;
+            original.PropertyChanged += (s, e) => notified++;
+
+            var clone = original.Clone();
+            clone.Framerate = 25;
+            clone.Dropframe = false;
+
+            Assert.Equal(0, notified);
+            Assert.Equal(29.97, original.TimeCalculator.FrameRate);
+            Assert.True(original.TimeCalculator.IsDropFrame);
+            Assert.Equal(25, clone.TimeCalculator.FrameRate);
         }
 
         private static FrmProjectSettings Open(TestProgram program, bool creating)

@@ -27,6 +27,11 @@ namespace Elnenor.QuickCut.Tests
 
             // the tenth minute keeps its frame numbers
             Assert.Equal(new TimeCode(0, 10, 0, 0), TimeCode.FromSeconds(17982 / 29.97, 29.97, true));
+
+            // a frame back from 00:01:00;02 skips the dropped numbers to 00:00:59;29
+            int h = 0, m = 1, s = 0, f = 2;
+            new CasTimeCalculator { FrameRate = 29.97, IsDropFrame = true }.AddFrames(ref h, ref m, ref s, ref f, -1);
+            Assert.Equal(new TimeCode(0, 0, 59, 29), new TimeCode(h, m, s, f));
         }
 
         [Fact]

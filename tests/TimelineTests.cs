@@ -158,6 +158,18 @@ namespace Elnenor.QuickCut.Tests
         }
 
         [Fact]
+        public void ATimelineLongerThanTheLargestTickCanLeaveFitMode()
+        {
+            using (var program = new TestProgram())
+            {
+                var control = Control(program);
+                control.Duration = new TimeCode(20, 0, 0, 0);
+                control.FitTimeline = false;
+                Assert.False(control.FitTimeline);
+            }
+        }
+
+        [Fact]
         public void ExportOfOneRegionJoinsJustThatRegion()
         {
             using (var program = new TestProgram())

@@ -130,6 +130,12 @@ namespace Elnenor.QuickCut.UI
             {
                 components.Dispose();
             }
+            if (disposing && _timer != null)
+            {
+                _timer.Dispose();
+                _viewModel.ModelChanging -= OnViewModelModelChanging;
+                _viewModel.ModelChanged -= OnViewModelModelChanged;
+            }
             base.Dispose(disposing);
         }
         
@@ -405,6 +411,7 @@ namespace Elnenor.QuickCut.UI
                     MessageBox.Show(ProcessingResources.EncodingFailed);
                 }
             }
+            sfd.Dispose();
         }
         
         #endregion

@@ -31,7 +31,7 @@ namespace Elnenor.QuickCut.Utils
 			s_log.DebugFormat("Загрузка информации  о файле: {0}", fileName);
 			s_log.Debug(info);
 
-			var mediaInfo = ExtractMediaInfo(info);
+			var mediaInfo = ExtractMediaInfo(info) ?? new MediaInformation();
 
 			var extension = Path.GetExtension(fileName).ToLowerInvariant();
 
@@ -51,7 +51,7 @@ namespace Elnenor.QuickCut.Utils
 		{
 			var info = GetInfo(fileName, "general");
 
-			var mediaInfo = ExtractMediaInfo(info);
+			var mediaInfo = ExtractMediaInfo(info) ?? new MediaInformation();
 
 			if (Path.GetExtension(fileName).ToLowerInvariant() == ".dpx")
 			{
@@ -108,6 +108,10 @@ namespace Elnenor.QuickCut.Utils
 				foreach (var file in sourceFiles)
 				{
 					var fileName = Path.GetFileName(file);
+					if (result.Exists(found => Path.GetFileName(found).ToLowerInvariant() == fileName.ToLowerInvariant()))
+					{
+						continue;
+					}
 					for (var i = 0; i < dirFiles.Length; i++)
 					{
 						if (Path.GetFileName(dirFiles[i]).ToLowerInvariant() == fileName.ToLowerInvariant())
@@ -132,6 +136,10 @@ namespace Elnenor.QuickCut.Utils
 					foreach (var file in sourceFiles)
 					{
 						var fileName = Path.GetFileName(file);
+						if (result.Exists(found => Path.GetFileName(found).ToLowerInvariant() == fileName.ToLowerInvariant()))
+						{
+							continue;
+						}
 						for (var i = 0; i < dirFiles.Length; i++)
 						{
 							if (Path.GetFileName(dirFiles[i]).ToLowerInvariant() == fileName.ToLowerInvariant())

@@ -149,7 +149,7 @@ namespace Elnenor.QuickCut.UI
 
         private void btnPredefined_Click(object sender, EventArgs e)
         {
-            var pt = this.PointToScreen(this.btnPredefined.Location);
+            var pt = this.btnPredefined.Parent.PointToScreen(this.btnPredefined.Location);
             this.cmsVideoModes.Show(pt + new Size(this.btnPredefined.Width, 0));
         }
 

@@ -139,7 +139,9 @@ namespace Elnenor.QuickCut.Utils
 							}
 							else
 							{
+								// the last frame of the second before
 								_frames = (int)_frameRate;
+								AddSeconds(ref _hours, ref _minutes, ref _seconds, ref _frames, -1);
 							}
 						}
 					}
@@ -296,7 +298,7 @@ namespace Elnenor.QuickCut.Utils
 			{
 				return _hours.ToString("00") + ":" + _minutes.ToString("00") + ":" + _seconds.ToString("00") + ";" + _frames.ToString("00");
 			}			
-			return _hours.ToString("00") + ":" + _minutes.ToString("00") + ":" + _seconds.ToString("00") + ";" + _frames.ToString("00");
+			return _hours.ToString("00") + ":" + _minutes.ToString("00") + ":" + _seconds.ToString("00") + ":" + _frames.ToString("00");
 		}
 
 		/// <summary>

@@ -27,9 +27,17 @@ namespace Elnenor.QuickCut.Utils
         {
             if (File.Exists(s_fileName))
             {
-                using (var stream = File.OpenRead(s_fileName))
+                try
                 {
-                    m_recents = (List<RecentProject>)m_serializer.Deserialize(stream);
+                    using (var stream = File.OpenRead(s_fileName))
+                    {
+                        m_recents = (List<RecentProject>)m_serializer.Deserialize(stream);
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                    // a corrupt or truncated list starts over
+                    m_recents = new List<RecentProject>();
                 }
             }
             else

@@ -133,10 +133,16 @@ namespace Elnenor.QuickCut.Core
 
             if (ActiveItem == item)
             {
+                m_activeItem = null;
                 OnActivePlaylistItemChanged(new PlaylistEventArgs
                                             {
                                                 Item = item
                                             });
+            }
+
+            if (result)
+            {
+                OnFilesChanged();
             }
 
             return result;
@@ -273,9 +279,9 @@ namespace Elnenor.QuickCut.Core
                             OnJoinProcessEnded(new JoinProcessEndedEventArgs
                                               {
                                                   VideoJoiner = worker,
-                                                  Result = task.Result
+                                                  Result = task.IsFaulted ? JoinResult.Error(task.Exception.GetBaseException().Message) : task.Result
                                               }),
-                            cancellationTokenSource.Token,
+                            CancellationToken.None,
                             TaskContinuationOptions.None,
                             TaskScheduler.FromCurrentSynchronizationContext());
 

@@ -238,9 +238,9 @@ namespace Elnenor.QuickCut.UI
                         var error = cex.Errors[i];
 
                         strBuilder += "]\n\t\t Error " + (i + 1).ToString() + ":\t[Description: " + error.Description
-                            + "]\n\t\t Exception Message: " + error.Exception.Message
+                            + "]\n\t\t Exception Message: " + error.Exception?.Message
                             + "\n\t\t Element: " + error.Element.DisplayName
-                            + "\n\t\t Exception StackTrace: " + error.Exception.StackTrace;
+                            + "\n\t\t Exception StackTrace: " + error.Exception?.StackTrace;
                     }
 
                     Logger.Error(strBuilder);
@@ -327,6 +327,12 @@ namespace Elnenor.QuickCut.UI
                 else if (result == DialogResult.Yes)
                 {
                     this.tlsSave_Click(this, EventArgs.Empty);
+
+                    // the save dialog was cancelled
+                    if (this.projectBeingEdited.IsModified)
+                    {
+                        return;
+                    }
                 }
             }
 
@@ -360,6 +366,13 @@ namespace Elnenor.QuickCut.UI
                 else if (result == DialogResult.Yes)
                 {
                     this.tlsSave_Click(this, EventArgs.Empty);
+
+                    // the save dialog was cancelled
+                    if (this.projectBeingEdited.IsModified)
+                    {
+                        e.Cancel = true;
+                        return;
+                    }
                 }
             }
 

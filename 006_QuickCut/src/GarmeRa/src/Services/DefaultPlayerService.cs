@@ -216,7 +216,7 @@ namespace Elnenor.QuickCut.Services {
                 return;
             }
             if(media.Position.InDSUnits == media.Duration.InDSUnits) {
-                media.Position = CMediaPlayer.CreateTimeWithDSUnits(0, video.FrameRate);
+                media.Position = CMediaPlayer.CreateTimeWithDSUnits(0, Framerate);
             }
             media.Play();
         }
@@ -232,7 +232,7 @@ namespace Elnenor.QuickCut.Services {
 
             if(rt == MPlayerRetVal.RT_OK) {
                 //The stop method did not reset the position
-                media.Position = CMediaPlayer.CreateTimeWithDSUnits(0, video.FrameRate);
+                media.Position = CMediaPlayer.CreateTimeWithDSUnits(0, Framerate);
             }
         }
 
@@ -300,9 +300,11 @@ namespace Elnenor.QuickCut.Services {
                     }
                     else if(rt == MPlayerRetVal.RT_ERR_OPEN_SOURCE_PARSER) {
                         //Source could not get opened -> bad file, codec, etc...
+                        Close();
                         return false;
                     }
                     else {
+                        Close();
                         return false;
                     }
                 }
@@ -313,13 +315,15 @@ namespace Elnenor.QuickCut.Services {
                 }
                 if(!noaudio) {
                     audio = media as IAudio;
+                    Volume = m_Volume;
+                    Balance = m_Balance;
                     if(media.ActiveAudioStreams.Length>0)
                         audio.OnVUMeter += HandleAudioOnVUMeter;
                 }
 
                 File = fileName;
 
-                media.Position = CMediaPlayer.CreateTimeWithDSUnits(0, video.FrameRate);
+                media.Position = CMediaPlayer.CreateTimeWithDSUnits(0, Framerate);
                 media.Pause();
 
 
@@ -327,6 +331,7 @@ namespace Elnenor.QuickCut.Services {
             }
             catch(Exception ex) {
                 log.Error("Unable to open file", ex);
+                return false;
             }
             return true;
         }
@@ -428,6 +433,9 @@ namespace Elnenor.QuickCut.Services {
             if(!disposed) {
                 if(disposing && media != null) {
                     media.Dispose();
+                }
+                if(disposing) {
+                    timer.Dispose();
                 }
                 UninitEvents();
                 disposed = true;

@@ -251,6 +251,7 @@ namespace Elnenor.QuickCut.UI.Timeline
                     CalculateZoom();
                     CalculateHScrollBarValues();
                     Recalculate();
+                    Invalidate();
                     return;
                 }
 
@@ -380,6 +381,7 @@ namespace Elnenor.QuickCut.UI.Timeline
                         markingRegion = false;
                         startResize = false;
                         endResize = false;
+                        MarkingState = RegionMarkingState.None;
                     }
 
                     Recalculate();
@@ -695,6 +697,7 @@ namespace Elnenor.QuickCut.UI.Timeline
             if (x >= validSmallTickValues[validSmallTickValues.Count - 1])
             {
                 smallTickValue = validSmallTickValues[validSmallTickValues.Count - 1];
+                return true;
             }
             else if (x <= validSmallTickValues[0])
             {
@@ -702,6 +705,7 @@ namespace Elnenor.QuickCut.UI.Timeline
                     return false;
 
                 smallTickValue = validSmallTickValues[0];
+                return true;
             }
             else
             {
@@ -1321,6 +1325,7 @@ namespace Elnenor.QuickCut.UI.Timeline
             area.Height = this.rulerArea.Height;
 
             g.FillRectangle(gradient, area);
+            gradient.Dispose();
 
             int _x2 = rulerWidth;
             int _x1 = this.rulerArea.X;
@@ -1436,6 +1441,7 @@ namespace Elnenor.QuickCut.UI.Timeline
             area.Height = rulerArea.Height;
 
             g.FillRectangle(gradient, area);
+            gradient.Dispose();
 
             int _x2 = rulerArea.Width;
             int _x1 = this.rulerArea.X;
@@ -1640,6 +1646,7 @@ namespace Elnenor.QuickCut.UI.Timeline
             }
 
             g.DrawPath(drawPen, gp);
+            gp.Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -390,7 +390,7 @@ namespace Elnenor.QuickCut.UI
             if (this.borderStyle == BorderStyle.FixedSingle) 
             {
                 this.borderPen.Color = this.borderColor;
-                g.DrawRectangle(this.borderPen , this.DisplayRectangle);
+                g.DrawRectangle(this.borderPen , this.DisplayRectangle.X , this.DisplayRectangle.Y , this.DisplayRectangle.Width - 1 , this.DisplayRectangle.Height - 1);
             }
             else if (this.borderStyle == BorderStyle.Fixed3D) 
             {
@@ -398,8 +398,8 @@ namespace Elnenor.QuickCut.UI
 
                 int left = r.Left;
                 int top = r.Top;
-                int right = r.Right;
-                int down = r.Bottom;
+                int right = r.Right - 1;
+                int down = r.Bottom - 1;
                 //------------------------------------------------------------------
                 // Create some pens or brushes 
                 //------------------------------------------------------------------
@@ -477,6 +477,7 @@ namespace Elnenor.QuickCut.UI
                 }
             }
 
+            stringFormat.Dispose();
         }
 
         #endregion
@@ -717,9 +718,12 @@ namespace Elnenor.QuickCut.UI
                     //------------------------------------------------------------------
                     this.UpdateOffState();
                     //------------------------------------------------------------------
-                    // Notify about changes 
+                    // Notify about changes, if the digit had a value 
                     //------------------------------------------------------------------ 
-                    this.RaiseValueChanged(this.Value);
+                    if (!bClear) 
+                    {
+                        this.RaiseValueChanged(this.Value);
+                    }
                     //------------------------------------------------------------------
                     // Refresh 
                     //------------------------------------------------------------------
@@ -865,6 +869,12 @@ namespace Elnenor.QuickCut.UI
 
                 this.digits[0].Bounds = new Rectangle(display.Left + iLeft , display.Top + iTop , iDigitSide , iHeight);
             }
+            else if (this.TextElignment == HorizontalAlignment.Right) //
+            {
+                int iLeft = display.Width - 3 - Convert.ToInt32((iDigitSide * 4) + (iDelimeterSide * 3));
+
+                this.digits[0].Bounds = new Rectangle(display.Left + iLeft , display.Top + iTop , iDigitSide , iHeight);
+            }
             else //
             {
                 this.digits[0].Bounds = new Rectangle(display.Left + 3 , display.Top + iTop , iDigitSide , iHeight);
@@ -971,7 +981,7 @@ namespace Elnenor.QuickCut.UI
             {
                 if (i % 2 == 0) 
                 {
-                    if (bOff && this.digits[i].Text != "0") 
+                    if (bOff && Int32.Parse(this.digits[i].Text) != 0) 
                     {
                         bOff = false;
                     }
@@ -993,7 +1003,7 @@ namespace Elnenor.QuickCut.UI
             {
                 if (i % 2 == 0 && //
                     this.digits[i].Selected && //
-                    this.digits[i].Text != "0") 
+                    Int32.Parse(this.digits[i].Text) != 0) 
                     {
                     this.digits[i].Text = "0";
                     //------------------------------------------------------------------
