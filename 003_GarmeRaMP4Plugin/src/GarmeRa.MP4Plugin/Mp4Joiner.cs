@@ -85,27 +85,35 @@ namespace GarmeRa.MP4
 
             bool outputSegmentSuccess = false;
             m_totalProgress = joinList.Length * 100; 
-            for (int i = 0; i < joinList.Length; i++)
+            try
             {
-                m_passedProgress = i * 100;
-                first = joinList[i];
-                if (cancellationToken.IsCancellationRequested)
-                    break;
-                 sourcePath = new StringBuilder(256);
-                GetShortPathName(first.Source, sourcePath, 256);
-                m_Editor.ChangeSourceFile(sourcePath.ToString());
+                for (int i = 0; i < joinList.Length; i++)
+                {
+                    m_passedProgress = i * 100;
+                    first = joinList[i];
+                    if (cancellationToken.IsCancellationRequested)
+                        break;
+                     sourcePath = new StringBuilder(256);
+                    GetShortPathName(first.Source, sourcePath, 256);
+                    m_Editor.ChangeSourceFile(sourcePath.ToString());
 
-                if (cancellationToken.IsCancellationRequested)
-                    break;
-                outputSegmentSuccess = m_Editor.OutputSegment(first.IN, first.OUT);
-                if (!outputSegmentSuccess) break;
+                    if (cancellationToken.IsCancellationRequested)
+                        break;
+                    outputSegmentSuccess = m_Editor.OutputSegment(first.IN, first.OUT);
+                    if (!outputSegmentSuccess) break;
+                }
             }
-            m_timer.Stop();
+            finally
+            {
+                m_timer.Stop();
+                m_timer.Elapsed -= m_timer_Elapsed;
 
-            m_Editor.CloseFile();
+                m_Editor.CloseFile();
+            }
 
             if (!cancellationToken.IsCancellationRequested && !outputSegmentSuccess)
             {
+                File.Delete(tempTargetFileName);
                 return JoinResult.Error("Couldn't output segment");
             }
 
