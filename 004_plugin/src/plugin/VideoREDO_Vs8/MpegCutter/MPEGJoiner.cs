@@ -173,6 +173,7 @@ namespace GarmeRa.MPEG
             }
 
             m_timer.Stop();
+            m_timer.Elapsed -= m_timer_Elapsed;
 
             logger.Debug("m_Editor.CloseFile");
 
@@ -181,6 +182,7 @@ namespace GarmeRa.MPEG
             logger.Debug("Join Loop: cancellationToken.IsCancellationRequested");
             if (!cancellationToken.IsCancellationRequested && !b)
             {
+                System.IO.File.Delete(m_DestinationFilePath);
                 return JoinResult.Error("Couldn't output segment");
             }
 
