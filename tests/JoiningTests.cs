@@ -167,6 +167,33 @@ namespace Elnenor.QuickCut.Tests
             }
         }
 
+        [Fact]
+        public void MxfStopsWithTheEnginesErrorWhenItRejectsAPart()
+        {
+            using (var program = new TestProgram())
+            {
+                var gone = Path.Combine(program.Folder, "gone.mxf");
+                var output = Path.Combine(program.Folder, "out.mxf");
+
+                var result = program.Join(p => p.JoinRegions(new[] { Item(program.Media("clip.mxf"), 0, 1), Item(gone, 0, 1) }, output));
+
+                Assert.Equal(JoinerState.Errorred, result.State);
+                Assert.Equal("Cannot open source '" + gone + "'", result.Message);
+                Assert.Equal(result.Message, Find<Label>(ProgressForm(program), "lblError").Text);
+                Assert.False(File.Exists(output));
+
+                // the engine's log handler still answers after a collection during a long join
+                program.Project.JoinProcessStarted += (s, e) => e.VideoJoiner.Progress += (o, a) =>
+                {
+                    GC.Collect();
+                    GC.WaitForPendingFinalizers();
+                };
+                output = Path.Combine(program.Folder, "missing", "out.mxf");
+                result = program.Join(p => p.JoinRegions(new[] { Item(program.Media("clip.mxf"), 0, 1) }, output));
+                Assert.Equal("Cannot create output '" + output + "'", result.Message);
+            }
+        }
+
         private static void AddWithRegion(TestProgram program, string file, double start, double end)
         {
             Assert.True(program.Project.AddFile(file));

@@ -1,8 +1,9 @@
 /* Stand-in for the native MXF cut/join engine (mxf_cut_join.dll). Instead of MXF essence, mux()
  * writes to the output a plain text cut list, one line per part with the source and the in and out
  * frames it received. It works through the parts in steps, reporting progress up to 100, so that
- * cancel() from another thread takes effect during the work; a source it can't open is an error.
- * Paths arrive as UTF-16 (CharSet.Unicode). */
+ * cancel() from another thread takes effect during the work. add_part() rejects a source it can't
+ * open, and a source or output it can't open is an error logged at level 0 to the log handler.
+ * Paths arrive as UTF-16 (CharSet.Unicode); log messages leave as UTF-8. */
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -13,6 +14,7 @@
 #define STEP_MICROSECONDS 30000
 
 typedef void (*progress_f)(unsigned int progress);
+typedef void (*log_f)(int level, const char *message);
 
 typedef struct part {
     char *path;
@@ -26,6 +28,7 @@ typedef struct cut_join {
     part *parts;
     size_t count;
     progress_f progress;
+    log_f log;
     volatile int cancelled;
 } cut_join;
 
@@ -64,6 +67,28 @@ static char *to_utf8(const uint16_t *text)
     return out;
 }
 
+/* Logs "what 'path'" as an error and gives 0, the engine's failure. */
+static int fail(cut_join *h, const char *what, const char *path)
+{
+    char message[1024];
+
+    if (h->log) {
+        snprintf(message, sizeof message, "%s '%s'", what, path);
+        h->log(0, message);
+    }
+    return 0;
+}
+
+static int can_open(const char *path)
+{
+    FILE *file = fopen(path, "rb");
+
+    if (file == NULL)
+        return 0;
+    fclose(file);
+    return 1;
+}
+
 void *create(int wrapping, const uint16_t *output_path)
 {
     cut_join *h;
@@ -80,15 +105,26 @@ void register_progress(void *handle, progress_f progress)
     ((cut_join *)handle)->progress = progress;
 }
 
+void register_log(void *handle, log_f log)
+{
+    ((cut_join *)handle)->log = log;
+}
+
 int add_part(void *handle, const uint16_t *input_path, int64_t in_frame, int64_t out_frame)
 {
     cut_join *h = handle;
     part *parts = realloc(h->parts, (h->count + 1) * sizeof(part));
+    char *path;
 
-    if (parts == NULL || input_path == NULL)
+    if (parts == NULL || input_path == NULL || (path = to_utf8(input_path)) == NULL)
         return 0;
     h->parts = parts;
-    parts[h->count].path = to_utf8(input_path);
+    if (!can_open(path)) {
+        fail(h, "Cannot open source", path);
+        free(path);
+        return 0;
+    }
+    parts[h->count].path = path;
     parts[h->count].in_frame = in_frame;
     parts[h->count].out_frame = out_frame;
     h->count++;
@@ -103,10 +139,8 @@ int mux(void *handle)
     FILE *out;
 
     for (i = 0; i < h->count; i++) {
-        FILE *source = fopen(h->parts[i].path, "rb");
-        if (source == NULL)
-            return 0;
-        fclose(source);
+        if (!can_open(h->parts[i].path))
+            return fail(h, "Cannot open source", h->parts[i].path);
     }
 
     for (i = 0; i < h->count; i++) {
@@ -121,7 +155,7 @@ int mux(void *handle)
 
     out = fopen(h->output, "w");
     if (out == NULL)
-        return 0;
+        return fail(h, "Cannot create output", h->output);
     for (i = 0; i < h->count; i++)
         fprintf(out, "%s\t%lld\t%lld\n", h->parts[i].path, (long long)h->parts[i].in_frame, (long long)h->parts[i].out_frame);
     return fclose(out) == 0;

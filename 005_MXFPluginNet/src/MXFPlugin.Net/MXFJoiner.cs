@@ -36,7 +36,7 @@ namespace GarmeRa.MXF {
         [DllImport("mxf_cut_join.dll", CallingConvention = CallingConvention.Cdecl)]
         private static extern bool destory(IntPtr cut_join_h);
 
-        [DllImport("mxf_cut_join.dll", EntryPoint = "register_progress", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("mxf_cut_join.dll", EntryPoint = "register_log", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         private static extern void register_log(IntPtr cut_join_h, LogHandler log_f);
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
@@ -104,6 +104,7 @@ namespace GarmeRa.MXF {
         private System.Timers.Timer m_timer;
         bool m_Finished;
         NativeJoinerAPI.ProgressHandler m_dlgProgressHandler ;
+        NativeJoinerAPI.LogHandler m_dlgLogHandler;
         
 
         [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
@@ -139,7 +140,8 @@ namespace GarmeRa.MXF {
                 return JoinResult.Error(ex.Message);
             }
 
-            m_Joiner.SetLogHandler(OnJoinerLog);
+            m_dlgLogHandler = OnJoinerLog;
+            m_Joiner.SetLogHandler(m_dlgLogHandler);
 
             m_dlgProgressHandler = OnJoinerProgress;
             m_Joiner.SetProgressHandler(m_dlgProgressHandler);
@@ -150,7 +152,13 @@ namespace GarmeRa.MXF {
                 var fromFrame = (item.FrameRate * item.IN) / 10000000.0;
                 var toFrame = (item.FrameRate * item.OUT) / 10000000.0;
 
-                m_Joiner.AddPrt(item.Source, (long)fromFrame, (long) toFrame);
+                if (!m_Joiner.AddPrt(item.Source, (long)fromFrame, (long) toFrame)) {
+                    m_Joiner.Dispose();
+                    OnError(new JoinerErrorEventArgs() {
+                        Message = m_LastError
+                    });
+                    return JoinResult.Error(m_LastError);
+                }
             }
 
             m_timer = new System.Timers.Timer();
