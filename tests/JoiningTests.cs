@@ -112,6 +112,9 @@ namespace Elnenor.QuickCut.Tests
                 program.Project.Apply(new ProjectProperties { ProjectFormat = "MOV", FirstFileDeterminesFormat = false });
                 var output = Path.Combine(program.Folder, "out.mov");
                 AddWithRegion(program, program.Media("clip.mov"), 0, 2);
+                // the window's own end-of-join handler: a cancelled join shows no message box
+                program.Project.JoinProcessEnded += (EventHandler<JoinProcessEndedEventArgs>)Delegate.CreateDelegate(
+                    typeof(EventHandler<JoinProcessEndedEventArgs>), program.Form, "ProjectBeingEdited_JoinProcessEnded");
                 Assert.True(program.Project.JoinPlaylist(output));
                 var form = ProgressForm(program);
                 var progress = Find<ProgressBar>(form, "pbProgress");
@@ -122,6 +125,7 @@ namespace Elnenor.QuickCut.Tests
                 Assert.True(form.IsDisposed);
                 Assert.True(TestProgram.Pump(() => program.JoinResults.Count > 0));
                 Assert.Equal(JoinerState.Cancelled, program.JoinResults[0].State);
+                Assert.Null(typeof(FrmMain).GetField("progressForm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(program.Form));
                 Assert.False(File.Exists(output));
             }
         }
