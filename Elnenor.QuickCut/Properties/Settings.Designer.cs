@@ -8,12 +8,10 @@ namespace Elnenor.QuickCut.Properties {
         private static Settings defaultInstance;
 		#region Constructors
 
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Settings()
 		{
 		}
 
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		static Settings()
 		{
 			defaultInstance = ((Settings)(global::System.Configuration.SettingsBase.Synchronized(new Settings())));
@@ -22,7 +20,6 @@ namespace Elnenor.QuickCut.Properties {
 		#endregion
 
 		public static Settings Default {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
                 return defaultInstance;
             }

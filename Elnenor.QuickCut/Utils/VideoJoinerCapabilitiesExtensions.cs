@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Runtime.CompilerServices;
 using Elnenor.QuickCut.Core;
 
 namespace Elnenor.QuickCut.Utils
@@ -8,7 +7,6 @@ namespace Elnenor.QuickCut.Utils
     {
         #region IVideoJoinerCapabilities extensions
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetSaveFilter(this IVideoJoinerCapabilities capabilities)
         {
             if(capabilities == null) return string.Empty;
@@ -32,7 +30,6 @@ namespace Elnenor.QuickCut.Utils
             return saveFilter;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetDefaultExtension(this IVideoJoinerCapabilities capabilities)
         {
             if(capabilities == null) return string.Empty;

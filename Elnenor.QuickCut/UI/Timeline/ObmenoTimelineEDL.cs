@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
 using Elnenor.QuickCut.Models;
 using Newtonsoft.Json;
@@ -15,8 +14,7 @@ namespace Elnenor.QuickCut.UI.Timeline
         [XmlElement(ElementName = "Region")]
         public List<MarkerRegion> Regions
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get; [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
             set;
         }
 
@@ -24,7 +22,6 @@ namespace Elnenor.QuickCut.UI.Timeline
 
         #region Utilities
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static ObmenoTimelineEDL LoadFromFile(string filePath)
         {
             var contents = File.ReadAllText(filePath);
@@ -32,7 +29,6 @@ namespace Elnenor.QuickCut.UI.Timeline
             return JsonConvert.DeserializeObject<ObmenoTimelineEDL>(contents);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SaveToFile(string filePath)
         {
             var contents = JsonConvert.SerializeObject(this);

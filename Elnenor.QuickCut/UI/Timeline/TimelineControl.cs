@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Text;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
@@ -1265,13 +1264,11 @@ namespace Elnenor.QuickCut.UI.Timeline
 
         #region Paintings
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawBackground(PaintEventArgs e)
         {
             e.Graphics.FillRectangle(Brushes.Black, e.ClipRectangle);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawBorder(PaintEventArgs e)
         {
             //draws the final 3d like border
@@ -1294,7 +1291,6 @@ namespace Elnenor.QuickCut.UI.Timeline
         /// Draw the timeline if space is allready
         /// </summary>
         /// <param name="e"></param>        
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawTimelineFit(PaintEventArgs e)
         {
             if (FitToTimeline)
@@ -1307,7 +1303,6 @@ namespace Elnenor.QuickCut.UI.Timeline
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawTimelineToFit(PaintEventArgs e)
         {
             Graphics g = e.Graphics;
@@ -1423,7 +1418,6 @@ namespace Elnenor.QuickCut.UI.Timeline
         /// Draw the indicator ruler and the time indications on the ruler
         /// </summary>
         /// <param name="e"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawTimeline(PaintEventArgs e)
         {
             Graphics g = e.Graphics;
@@ -1507,7 +1501,6 @@ namespace Elnenor.QuickCut.UI.Timeline
         /// Draws the timeline items. Full size items in webcolor DimGray
         /// </summary>
         /// <param name="e"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawItems(PaintEventArgs e)
         {
             int yOffset = rulerArea.Height + 3;
@@ -1576,7 +1569,6 @@ namespace Elnenor.QuickCut.UI.Timeline
         /// Draw the current cursor on top of the timeline
         /// </summary>
         /// <param name="e"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawCursor(PaintEventArgs e)
         {
             int h = Height;
@@ -1607,7 +1599,6 @@ namespace Elnenor.QuickCut.UI.Timeline
             g.DrawPolygon(Pens.Gray, nlines);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void drawTC(PaintEventArgs pe, int xPos, int yPos, TimeSpan tcVal)
         {
             Graphics g = pe.Graphics;
@@ -1626,14 +1617,12 @@ namespace Elnenor.QuickCut.UI.Timeline
 
         #endregion Paintings
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private LinearGradientBrush CreateGradient(Color cStart, Color cEnd, RectangleF area)
         {
             LinearGradientBrush gradientBrush = new LinearGradientBrush(area, cStart, cEnd, LinearGradientMode.ForwardDiagonal);
             return gradientBrush;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawRoundedRectangle(Graphics g, RectangleF bounds, float cornerRadius, Pen drawPen, Brush fillBrush)
         {
             int strokeOffset = Convert.ToInt32(Math.Ceiling(drawPen.Width));
@@ -1649,7 +1638,6 @@ namespace Elnenor.QuickCut.UI.Timeline
             gp.Dispose();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private GraphicsPath CreateRoundedRectanglePath(RectangleF bounds, float radius)
         {
             return CreateRoundedRectanglePath(bounds, radius, radius, radius, radius);
@@ -1663,7 +1651,6 @@ namespace Elnenor.QuickCut.UI.Timeline
         /// <param name="topRight">The radius of the top right</param>
         /// <param name="bottomRight">The radius of the bottom right</param>
         /// <param name="bottomLeft">The radius of the bottom left</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private GraphicsPath CreateRoundedRectanglePath(RectangleF bounds, float topLeft, float topRight, float bottomRight, float bottomLeft)
         {
             float x = bounds.X;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using log4net;
 using Elnenor.QuickCut.Core;
@@ -19,7 +18,6 @@ namespace Elnenor.QuickCut.UI.ViewModels
         private static readonly ILog _log = LogManager.GetLogger(typeof(DefaultFileListViewModel));
         private readonly IProjectScope _projectScope;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [ImportingConstructor]
         public DefaultFileListViewModel(IProjectScope projectScope)
         {
@@ -32,12 +30,10 @@ namespace Elnenor.QuickCut.UI.ViewModels
 
         event EventHandler<FileValidationFailedEventArgs> IFileListViewModel.FileValidationFailed
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
                 _projectScope.FileValidationFailed += value;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
                 _projectScope.FileValidationFailed -= value;
@@ -47,7 +43,6 @@ namespace Elnenor.QuickCut.UI.ViewModels
 
         public event EventHandler FileListChanged;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public IVideoJoinerCapabilities GetVideoJoinerCapabilities()
         {
             return _projectScope.GetJoinerCapabilities();
@@ -55,11 +50,9 @@ namespace Elnenor.QuickCut.UI.ViewModels
 
         public List<PlaylistItem> Files
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _projectScope.Files; }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void AppendFile(string file)
         {
             var success = _projectScope.AddFile(file);
@@ -71,7 +64,6 @@ namespace Elnenor.QuickCut.UI.ViewModels
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveItem(PlaylistItem fileItem)
         {
             if(fileItem == null) return;
@@ -79,7 +71,6 @@ namespace Elnenor.QuickCut.UI.ViewModels
             _projectScope.RemoveItem(fileItem);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool MoveUp(PlaylistItem fileItem)
         {
             var currentPos = Files.IndexOf(fileItem);
@@ -92,7 +83,6 @@ namespace Elnenor.QuickCut.UI.ViewModels
             return true;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool MoveDown(PlaylistItem fileItem)
         {
             var currentPos = Files.IndexOf(fileItem);
@@ -105,7 +95,6 @@ namespace Elnenor.QuickCut.UI.ViewModels
             return true;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsLoaded(PlaylistItem fileItem)
         {
             if(fileItem == null) return false;
@@ -116,7 +105,6 @@ namespace Elnenor.QuickCut.UI.ViewModels
             return activeItem.Id == fileItem.Id;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool JoinPlaylist()
         {
             if (Files.Count == 0) return false;
@@ -153,7 +141,6 @@ namespace Elnenor.QuickCut.UI.ViewModels
             return true;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void LoadSelectedItem(PlaylistItem fileItem)
         {
             if(fileItem == null) return;
@@ -161,7 +148,6 @@ namespace Elnenor.QuickCut.UI.ViewModels
             _projectScope.SetActiveItem(fileItem);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void OnFileListChanged()
         {
             var handler = FileListChanged;
