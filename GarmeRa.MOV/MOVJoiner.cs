@@ -48,7 +48,7 @@ namespace GarmeRa.MOV
                 JoinListItem item = joinList[0];
 
                 //commence trim
-                _errorCode = m_Editor.Trim(item.Source, targetPath, item.IN / 1e7, item.OUT / 1e7);
+                _errorCode = m_Editor.Trim(item.Source, targetPath, item.IN / TimeCode.DSMultiplier, item.OUT / TimeCode.DSMultiplier);
 
                 //an operation can be cancelled through cancellationToken
                 if (cancellationToken.IsCancellationRequested)

@@ -149,8 +149,8 @@ namespace GarmeRa.MXF {
             for (int i = 0; i < joinList.Length; 
                 i++) {
                 var item = joinList[i];
-                var fromFrame = (item.FrameRate * item.IN) / 10000000.0;
-                var toFrame = (item.FrameRate * item.OUT) / 10000000.0;
+                var fromFrame = (item.FrameRate * item.IN) / TimeCode.DSMultiplier;
+                var toFrame = (item.FrameRate * item.OUT) / TimeCode.DSMultiplier;
 
                 if (!m_Joiner.AddPrt(item.Source, (long)fromFrame, (long) toFrame)) {
                     m_Joiner.Dispose();

@@ -185,7 +185,7 @@ namespace Elnenor.MAM.Player
                 double milliseconds, frameRate;
                 double.TryParse(Get(handle, StreamGeneral, 0, "Duration"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out milliseconds);
                 double.TryParse(Get(handle, StreamVideo, 0, "FrameRate"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out frameRate);
-                duration = (long)(milliseconds * 10000);
+                duration = (long)(milliseconds * TimeSpan.TicksPerMillisecond);
                 FrameRate = frameRate;
 
                 audioChannels = new int[(int)MediaInfoA_Count_Get(handle, StreamAudio, new UIntPtr(ulong.MaxValue))];

@@ -311,11 +311,11 @@ namespace Elnenor.QuickCut.UI
 
             int hours = 0, minutes = 0, seconds = 0, frames = 0;
 
-            _castimer.CalculateTimeParts(_viewModel.Duration / 10000000.0, ref hours, ref minutes, ref seconds, ref frames);
+            _castimer.CalculateTimeParts(_viewModel.Duration / TimeCode.DSMultiplier, ref hours, ref minutes, ref seconds, ref frames);
 
             ctrlTimeline.Duration = new TimeCode(hours, minutes, seconds, frames);
 
-            _castimer.CalculateTimeParts(_viewModel.Position / 10000000.0, ref hours, ref minutes, ref seconds, ref frames);
+            _castimer.CalculateTimeParts(_viewModel.Position / TimeCode.DSMultiplier, ref hours, ref minutes, ref seconds, ref frames);
 
             ctrlTimeline.Position = new TimeCode(hours, minutes, seconds, frames);
 

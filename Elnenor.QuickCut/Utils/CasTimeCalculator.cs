@@ -1,4 +1,5 @@
 using System;
+using Elnenor.QuickCut.Core;
 
 namespace Elnenor.QuickCut.Utils
 {
@@ -322,7 +323,7 @@ namespace Elnenor.QuickCut.Utils
 		/// </summary>
 		public static long SecondToDSTime(double secs)
 		{
-			return ((long)(secs * 10000000));
+			return ((long)(secs * TimeCode.DSMultiplier));
 		}
 
 		/// <summary>
@@ -330,7 +331,7 @@ namespace Elnenor.QuickCut.Utils
 		/// </summary>
 		public static double DSTimeToSeconds(long dsTime)
 		{
-			return ((double)dsTime) / 10000000;
+			return dsTime / TimeCode.DSMultiplier;
 		}
 
 		/// <summary>
