@@ -57,7 +57,7 @@ namespace GarmeRa.MP4
             m_Editor.SetMinEncodingBitrate(15000000);
             var first = joinList[0];
             var sourcePath = new StringBuilder(256);
-            var result = GetShortPathName(first.Source, sourcePath, 256);
+            GetShortPathName(first.Source, sourcePath, 256);
 
             var tempTargetFileName = "#temp#" + Guid.NewGuid().ToString() + Path.GetExtension(targetPath);
 

@@ -10,8 +10,6 @@ namespace GarmeRa.MP4
     {
         public ValidationResult Validate(ProjectProperties projectProperties, MediaInformation file)
         {
-            var ok = projectProperties.ProjectFormat == "MP4";
-
             return ValidationResult.OK;
         }
     }

@@ -238,7 +238,7 @@ namespace GarmeRa.MPEG
 
                 if (Progress != null)
                 {
-                    OnProgress(JoinerState.Progress, ((int)(currentPerc * 100) / m_totalProgress));
+                    OnProgress(JoinerState.Progress, (currentPerc * 100 / m_totalProgress));
                 }
             }
         }

@@ -290,9 +290,6 @@ namespace Elnenor.QuickCut.Core
 
         public bool JoinPlaylist(string outputFileName)
         {
-            var timeCalc = new CasTimeCalculator();
-            timeCalc.IsDropFrame = ProjectProperties.Dropframe;
-
             var joinItems =
                 from item in Files
                 from region in item.MarkerRegions

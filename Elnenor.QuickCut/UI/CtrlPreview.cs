@@ -125,10 +125,9 @@ namespace Elnenor.QuickCut.UI
 			if (ctrlVUMeter.InvokeRequired)
 			{
 				var @delegate = new Action<int, int[]>(ctrlVUMeter.UpdateValues);
-				var time1 = time;
 				var data1 = new int[data.Length];
 				Array.Copy(data, data1, data.Length);
-				ctrlVUMeter.BeginInvoke(@delegate, time1, data1);
+				ctrlVUMeter.BeginInvoke(@delegate, time, data1);
 				return;
 			}
 			ctrlVUMeter.UpdateValues(time, data);

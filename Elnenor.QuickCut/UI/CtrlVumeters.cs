@@ -62,12 +62,7 @@ namespace Elnenor.QuickCut.UI
                 return;
             }
 
-            List<int> audioStreams = new List<int>(playerService.AudioStreams);
-
-            int[] activeStreams = playerService.ActiveAudioStreams;
-            AudioStreamInfo[] streamInfos = new AudioStreamInfo[activeStreams.Length];
-
-             streamInfos = new AudioStreamInfo[1];
+            AudioStreamInfo[] streamInfos = new AudioStreamInfo[1];
              streamInfos[0] = new AudioStreamInfo(1, 0, playerService.AudioChannelCount);
 
             SetupStreams(streamInfos);

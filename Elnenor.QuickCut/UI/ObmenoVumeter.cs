@@ -129,7 +129,7 @@ namespace Elnenor.QuickCut.UI
                 e.Graphics.DrawRectangle(Pens.Gray, rec);
 
                 Rectangle recCoolor = new Rectangle((Width - 8) / 2, 5, 8, Height - 15);
-                RectangleF rf = new RectangleF(0, 0, (float)recCoolor.Width, (float)(recCoolor.Height + 10));
+                RectangleF rf = new RectangleF(0, 0, recCoolor.Width, recCoolor.Height + 10);
 
                 LinearGradientBrush lgb = new LinearGradientBrush(rf, Color.Red, Color.Green, LinearGradientMode.Vertical);
 
@@ -138,7 +138,7 @@ namespace Elnenor.QuickCut.UI
                 _ColorBlend.Positions = new float[] { 0.00f, 0.25f, 0.50f, 1.00f };
                 lgb.InterpolationColors = _ColorBlend;
 
-                double v = (double)recCoolor.Height / (double)(_maximum - _minimum);
+                double v = (double)recCoolor.Height / (_maximum - _minimum);
                 int VlucAsNumId = (int)(v * (_value - _minimum));
 
                 e.Graphics.FillRectangle(lgb, recCoolor);

@@ -27,7 +27,7 @@ namespace Elnenor.QuickCut.Utils
 				}
 
 				_maxFrameNo = (int)Math.Ceiling(_frameRate);
-				_averageTimePerFrame = (double)1 / _frameRate;
+				_averageTimePerFrame = 1 / _frameRate;
 			}
 		}
 
