@@ -120,17 +120,17 @@ namespace Elnenor.QuickCut.UI
 			pnlPreview.IsLoaded = _viewModel.IsLoaded;
 		}
 
-		private void OnVumeterData(int time, int[] data)
+		private void OnVumeterData(int streamID, int[] data)
 		{
 			if (ctrlVUMeter.InvokeRequired)
 			{
 				var @delegate = new Action<int, int[]>(ctrlVUMeter.UpdateValues);
 				var data1 = new int[data.Length];
 				Array.Copy(data, data1, data.Length);
-				ctrlVUMeter.BeginInvoke(@delegate, time, data1);
+				ctrlVUMeter.BeginInvoke(@delegate, streamID, data1);
 				return;
 			}
-			ctrlVUMeter.UpdateValues(time, data);
+			ctrlVUMeter.UpdateValues(streamID, data);
 		}
 
 		#endregion

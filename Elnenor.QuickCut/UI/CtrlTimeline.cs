@@ -433,7 +433,7 @@ namespace Elnenor.QuickCut.UI
             ctrlTimeline.DecreaseZoom();
         }
 
-        private void OnToolStripButton1Click(object sender, EventArgs e)
+        private void OnBtnTimelineExportClick(object sender, EventArgs e)
         {
             var newFileDialog = new SaveFileDialog { RestoreDirectory = true, DefaultExt = "mte" };
             newFileDialog.AddExtension = true;
@@ -456,7 +456,7 @@ namespace Elnenor.QuickCut.UI
             newFileDialog.Dispose();
         }
 
-        private void OnToolStripButton2Click(object sender, EventArgs e)
+        private void OnBtnTimelineImportClick(object sender, EventArgs e)
         {
             var newFileDialog = new OpenFileDialog { RestoreDirectory = true, DefaultExt = "mte" };
             newFileDialog.AddExtension = true;
@@ -534,7 +534,7 @@ namespace Elnenor.QuickCut.UI
             this.btnTimelineExport.Size = new System.Drawing.Size(35, 23);
             this.btnTimelineExport.TabIndex = 14;
             this.btnTimelineExport.UseVisualStyleBackColor = true;
-            this.btnTimelineExport.Click += new System.EventHandler(this.OnToolStripButton1Click);
+            this.btnTimelineExport.Click += new System.EventHandler(this.OnBtnTimelineExportClick);
             // 
             // btnTimelineImport
             // 
@@ -545,7 +545,7 @@ namespace Elnenor.QuickCut.UI
             this.btnTimelineImport.Size = new System.Drawing.Size(35, 23);
             this.btnTimelineImport.TabIndex = 13;
             this.btnTimelineImport.UseVisualStyleBackColor = true;
-            this.btnTimelineImport.Click += new System.EventHandler(this.OnToolStripButton2Click);
+            this.btnTimelineImport.Click += new System.EventHandler(this.OnBtnTimelineImportClick);
             // 
             // lblDuration
             // 

@@ -139,11 +139,11 @@ namespace Elnenor.QuickCut.UI
                 lgb.InterpolationColors = _ColorBlend;
 
                 double v = (double)recCoolor.Height / (_maximum - _minimum);
-                int VlucAsNumId = (int)(v * (_value - _minimum));
+                int valueHeight = (int)(v * (_value - _minimum));
 
                 e.Graphics.FillRectangle(lgb, recCoolor);
 
-                Rectangle r = new Rectangle(recCoolor.X, Height - VlucAsNumId - 10, 8, VlucAsNumId);
+                Rectangle r = new Rectangle(recCoolor.X, Height - valueHeight - 10, 8, valueHeight);
                 e.Graphics.FillRectangle(lgb, r);
 
                 if( !string.IsNullOrEmpty(_nameText) )
