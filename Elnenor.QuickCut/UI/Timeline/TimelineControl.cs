@@ -1094,7 +1094,6 @@ namespace Elnenor.QuickCut.UI.Timeline
             if (selectedItem != null)
             {
                 int _tmp;
-                double _ppu = timeConvHelper.PixelsPerSecond;
 
                 int start = timeConvHelper.TimeToPixel(selectedItem.In) + offset;
                 int end = timeConvHelper.TimeToPixel(selectedItem.Out) + offset;
@@ -1310,7 +1309,6 @@ namespace Elnenor.QuickCut.UI.Timeline
             double rulerPixelsPerSec = timeConvHelper.PixelsPerSecond;
 
             int rulerWidth = this.rulerArea.Width;
-            int rulerHeight = this.Height;
 
             int offset = this.rulerArea.X;
             Rectangle area = new Rectangle(0, 0, rulerWidth * 2, this.rulerArea.Height);
@@ -1423,9 +1421,6 @@ namespace Elnenor.QuickCut.UI.Timeline
             Graphics g = e.Graphics;
 
             // timeline ruler
-
-            int rulerWidth = this.rulerArea.Width;
-            int rulerHeight = this.Height;
 
             int offset = (this.rulerArea.X - GetSmoothScrollBarValue());
             Rectangle area = new Rectangle(0, 0, Width * 2, rulerArea.Height);
@@ -1625,8 +1620,6 @@ namespace Elnenor.QuickCut.UI.Timeline
 
         private void DrawRoundedRectangle(Graphics g, RectangleF bounds, float cornerRadius, Pen drawPen, Brush fillBrush)
         {
-            int strokeOffset = Convert.ToInt32(Math.Ceiling(drawPen.Width));
-
             GraphicsPath gp = CreateRoundedRectanglePath(bounds, cornerRadius);
 
             if (fillBrush != null)
