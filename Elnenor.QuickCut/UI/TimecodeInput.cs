@@ -958,13 +958,13 @@ namespace Elnenor.QuickCut.UI
         /// <summary>
         /// Sets selected property of all digits to specified value 
         /// </summary>
-        /// <param name="property">Value to set</param>
-        private void SetSelected(bool property) 
+        /// <param name="bSelected">Value to set</param>
+        private void SetSelected(bool bSelected) 
         {
-            this.digits[0].Selected = property;
-            this.digits[2].Selected = property;
-            this.digits[4].Selected = property;
-            this.digits[6].Selected = property;
+            this.digits[0].Selected = bSelected;
+            this.digits[2].Selected = bSelected;
+            this.digits[4].Selected = bSelected;
+            this.digits[6].Selected = bSelected;
         }
 
         /// <summary>
@@ -1044,9 +1044,9 @@ namespace Elnenor.QuickCut.UI
         /// <summary>
         /// Selects next or previous digit 
         /// </summary>
-        /// <param name="property">True for next , false for previous</param>
+        /// <param name="bNext">True for next , false for previous</param>
         /// <returns>True if success , false on fail</returns>
-        private bool MoveSelection(bool property) 
+        private bool MoveSelection(bool bNext) 
         {
             Digit dgSelected = this.SelectedDigit;
 
@@ -1058,8 +1058,8 @@ namespace Elnenor.QuickCut.UI
                 return false;
             }
 
-            if ((dgSelected.Index == 0 && property == false) || //
-                 (dgSelected.Index == 6 && property != false)) 
+            if ((dgSelected.Index == 0 && bNext == false) || //
+                 (dgSelected.Index == 6 && bNext != false)) 
                 {
                 //------------------------------------------------------------------
                 // First and last digits - cannot switch 
@@ -1069,7 +1069,7 @@ namespace Elnenor.QuickCut.UI
             //------------------------------------------------------------------
             // Do it 
             //------------------------------------------------------------------
-            this.digits[dgSelected.Index + (property ? 2 : -2)].Selected = true;
+            this.digits[dgSelected.Index + (bNext ? 2 : -2)].Selected = true;
             dgSelected.Selected = false;
             //------------------------------------------------------------------
             // Update current state 
@@ -1080,7 +1080,7 @@ namespace Elnenor.QuickCut.UI
             return true;
         }
 
-        private void FixDropFrame(int property) 
+        private void FixDropFrame(int iValue) 
         { 
             //---------------------------------------------------
             // gonna drop the frame, if right time
@@ -1114,7 +1114,7 @@ namespace Elnenor.QuickCut.UI
             }
 
             
-            this.timeCalculator.FixDropFrame(ref hours, ref minutes, ref seconds, ref ff, property == 1);
+            this.timeCalculator.FixDropFrame(ref hours, ref minutes, ref seconds, ref ff, iValue == 1);
 
             this.digits[0].Text = hours.ToString("0");
             this.digits[2].Text = minutes.ToString("0");
