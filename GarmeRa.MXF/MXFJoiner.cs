@@ -182,6 +182,10 @@ namespace GarmeRa.MXF {
              m_Finished = true;
              m_Joiner.Dispose();
 
+            if (m_CancellationToken.IsCancellationRequested) {
+                return JoinResult.Cancelled();
+            }
+
             if (!retval) {
                 var err = m_LastError;
                 OnError(new JoinerErrorEventArgs() {

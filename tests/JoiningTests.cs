@@ -107,26 +107,45 @@ namespace Elnenor.QuickCut.Tests
         [Fact]
         public void CancelButtonStopsTheJoinWithoutOutputAndTheEndIsReported()
         {
-            using (var program = new TestProgram())
+            foreach (var clip in new[] { "clip.mov", "clip.mxf" })
             {
-                program.Project.Apply(new ProjectProperties { ProjectFormat = "MOV", FirstFileDeterminesFormat = false });
-                var output = Path.Combine(program.Folder, "out.mov");
-                AddWithRegion(program, program.Media("clip.mov"), 0, 2);
-                // the window's own end-of-join handler: a cancelled join shows no message box
-                program.Project.JoinProcessEnded += (EventHandler<JoinProcessEndedEventArgs>)Delegate.CreateDelegate(
-                    typeof(EventHandler<JoinProcessEndedEventArgs>), program.Form, "ProjectBeingEdited_JoinProcessEnded");
-                Assert.True(program.Project.JoinPlaylist(output));
-                var form = ProgressForm(program);
-                var progress = Find<ProgressBar>(form, "pbProgress");
-                Assert.True(TestProgram.Pump(() => progress.Value > 0));
+                using (var program = new TestProgram())
+                {
+                    if (clip == "clip.mov")
+                    {
+                        program.Project.Apply(new ProjectProperties { ProjectFormat = "MOV", FirstFileDeterminesFormat = false });
+                    }
+                    var output = Path.Combine(program.Folder, "out" + Path.GetExtension(clip));
+                    AddWithRegion(program, program.Media(clip), 0, 2);
+                    // MXF's joiner passes the cancel to its engine on a half-second timer: four parts outlast it
+                    for (int i = 2; i <= 4; i++)
+                    {
+                        program.Project.Files.Last().MarkerRegions.Add(new MarkerRegion(i.ToString(), 0, 2));
+                    }
+                    // the window's own end-of-join handler: a cancelled join shows no message box; any other
+                    // end would open a modal one, so it is left to the asserts below
+                    var windowHandler = (EventHandler<JoinProcessEndedEventArgs>)Delegate.CreateDelegate(
+                        typeof(EventHandler<JoinProcessEndedEventArgs>), program.Form, "ProjectBeingEdited_JoinProcessEnded");
+                    program.Project.JoinProcessEnded += (s, e) =>
+                    {
+                        if (e.Result.State == JoinerState.Cancelled)
+                        {
+                            windowHandler(s, e);
+                        }
+                    };
+                    Assert.True(program.Project.JoinPlaylist(output));
+                    var form = ProgressForm(program);
+                    var progress = Find<ProgressBar>(form, "pbProgress");
+                    Assert.True(TestProgram.Pump(() => progress.Value > 0));
 
-                Find<Button>(form, "btnCancel").PerformClick();
+                    Find<Button>(form, "btnCancel").PerformClick();
 
-                Assert.True(form.IsDisposed);
-                Assert.True(TestProgram.Pump(() => program.JoinResults.Count > 0));
-                Assert.Equal(JoinerState.Cancelled, program.JoinResults[0].State);
-                Assert.Null(typeof(FrmMain).GetField("progressForm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(program.Form));
-                Assert.False(File.Exists(output));
+                    Assert.True(form.IsDisposed);
+                    Assert.True(TestProgram.Pump(() => program.JoinResults.Count > 0));
+                    Assert.Equal(JoinerState.Cancelled, program.JoinResults[0].State);
+                    Assert.Null(typeof(FrmMain).GetField("progressForm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(program.Form));
+                    Assert.False(File.Exists(output));
+                }
             }
         }
 
